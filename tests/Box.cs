@@ -38,6 +38,30 @@ namespace Tests
             return path;
         }
 
+        // The stand-in host's WMI repository (see the README); NICs as Win32_NetworkAdapterConfiguration
+        // and Win32_NetworkAdapter elements.
+        public void Wmi(string nics = "", string caption = "Microsoft Windows Server 2012 R2 Standard", string maker = "Dell Inc.",
+            string model = "PowerEdge R720", string domain = "intensive.int", string boot = "20261210083000.000000+000") =>
+            HostFile("wmi.xml", $"<cimv2><Win32_OperatingSystem Caption='{caption}' LastBootUpTime='{boot}' />" +
+                $"<Win32_ComputerSystem Manufacturer='{maker}' Model='{model}' Domain='{domain}' />{nics}</cimv2>");
+
+        public void HostFile(string name, string text) => File.WriteAllText(Path.Combine(Host, name), text);
+
+        // A stand-in of stubs/bin at a Windows path of the working folder: the literal name that
+        // File.Exists checks and the slash path that Process.Start runs.
+        public void Place(string standIn, string windowsPath)
+        {
+            foreach (var name in new[] { windowsPath, windowsPath.Replace('\\', '/') })
+            {
+                var path = Path.Combine(Dir, name);
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.CreateSymbolicLink(path, Path.Combine(Repo, "stubs", "bin", standIn));
+            }
+        }
+
+        public static string Data(string output) =>
+            output.Substring(output.IndexOf("RBA START DATA:"), output.IndexOf("RBA END DATA:") - output.IndexOf("RBA START DATA:"));
+
         public string Read(string name) => File.ReadAllText(Path.Combine(Dir, name)).Replace("\r\n", "\n");
 
         // A key's values.xml as Mono keeps it: key folders are lowercase.
