@@ -1368,7 +1368,6 @@ namespace ICE_Audit
         public static string AnalyzeAdvancedNICdata(string sIn, string sProtocol)
         {
             string sRet = "off";
-            sIn = sIn.ToLower().Replace("disabled:", ""); // "disabled:ms_server" holds "enabled:ms_server"
 
             //If protocol is IPv6 and contains enabled:ms_tcpip6
             if (sProtocol.ToLower() == "ipv6")
