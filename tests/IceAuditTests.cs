@@ -85,8 +85,9 @@ namespace Tests
                 "public;00:11:22:33:44:55;Default;False;203.0.113.5,203.0.113.6;intensive.int;on;on;on\n\n" +
                 "servicenet;00:11:22:33:44:66;Default;false;Not Set;;off;on;on\n\n", b.Read("ice-audit-Current-NIC-settings.txt"));
 
-            // An intensive domain keeps only the region's list; a NIC already right is not reported.
-            data = Audit(b, "/s:dfw1;intensive.int;replace,intensive.int,dfw.intensive.int,sat.intensive.int", "/d:203.0.113.5;203.0.113.6", "/domain:intensive.int");
+            // An intensive domain keeps only the region's list and, with /notouch:on, RegDNS off; a NIC already right is not reported.
+            data = Audit(b, "/s:dfw1;intensive.int;replace,intensive.int,dfw.intensive.int,sat.intensive.int", "/d:203.0.113.5;203.0.113.6",
+                "/rd:on", "/notouch:on", "/domain:intensive.int");
             Assert.Contains("public - will change suffix to dfw.intensive.int,intensive.int,sat.intensive.int\n", data);
             Assert.DoesNotContain("DNS servers", data);
             Assert.DoesNotContain("RegDNS", data);
@@ -96,7 +97,9 @@ namespace Tests
         public void DomainIsCheckedWhenPassed()
         {
             using var b = Server();
-            Assert.Contains("Domain will be set to other.int currently domain is intensive.int", Audit(b, "/domain:other.int"));
+            var data = Audit(b, "/domain:other.int", "/notouch:on");
+            Assert.Contains("Domain will be set to other.int currently domain is intensive.int", data);
+            Assert.Contains("public will change RegDNS to On", data);
             Assert.DoesNotContain("Domain", Audit(b, "/domain:INTENSIVE.int"));
             Assert.Contains("No domain passed, no domain checked", Audit(b, "/rd:off"));
         }
