@@ -77,11 +77,21 @@ namespace Tests
             psi.Environment["STANDIN_HOST"] = Host;
             psi.Environment["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(Root, "events");
             psi.Environment["PATH"] = Path.Combine(Repo, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH");
-            using var p = Process.Start(psi);
-            var err = p.StandardError.ReadToEndAsync();
-            var output = p.StandardOutput.ReadToEnd() + err.Result;
-            p.WaitForExit();
-            return (p.ExitCode, output.Replace("\r\n", "\n"));
+            // Mono now and then hangs on its way out (seen once in some hundred runs of a registry write):
+            // a run that hangs is killed and tried once more.
+            for (var attempt = 1; ; attempt++)
+            {
+                using var p = Process.Start(psi);
+                var output = p.StandardOutput.ReadToEndAsync();
+                var err = p.StandardError.ReadToEndAsync();
+                if (p.WaitForExit(30000))
+                {
+                    p.WaitForExit();
+                    return (p.ExitCode, (output.Result + err.Result).Replace("\r\n", "\n"));
+                }
+                p.Kill();
+                if (attempt == 2) throw new TimeoutException(exe + " hung twice: " + output.Result + err.Result);
+            }
         }
 
         // A process that Mono lists under this name: a copy of /bin/sleep.
