@@ -41,9 +41,9 @@ namespace Tests
         // The stand-in host's WMI repository (see the README); NICs as Win32_NetworkAdapterConfiguration
         // and Win32_NetworkAdapter elements.
         public void Wmi(string nics = "", string caption = "Microsoft Windows Server 2012 R2 Standard", string maker = "Dell Inc.",
-            string model = "PowerEdge R720", string domain = "intensive.int", string boot = "20261210083000.000000+000") =>
+            string model = "PowerEdge R720", string boot = "20261210083000.000000+000") =>
             HostFile("wmi.xml", $"<cimv2><Win32_OperatingSystem Caption='{caption}' LastBootUpTime='{boot}' />" +
-                $"<Win32_ComputerSystem Manufacturer='{maker}' Model='{model}' Domain='{domain}' />{nics}</cimv2>");
+                $"<Win32_ComputerSystem Manufacturer='{maker}' Model='{model}' Domain='intensive.int' />{nics}</cimv2>");
 
         public void HostFile(string name, string text) => File.WriteAllText(Path.Combine(Host, name), text);
 
@@ -85,10 +85,7 @@ namespace Tests
                 var output = p.StandardOutput.ReadToEndAsync();
                 var err = p.StandardError.ReadToEndAsync();
                 if (p.WaitForExit(30000))
-                {
-                    p.WaitForExit();
                     return (p.ExitCode, (output.Result + err.Result).Replace("\r\n", "\n"));
-                }
                 p.Kill();
                 if (attempt == 2) throw new TimeoutException(exe + " hung twice: " + output.Result + err.Result);
             }
