@@ -16,6 +16,7 @@ namespace Tests
 
             r = b.Run("RegReadWriteICEstart.exe", "write");
             Assert.Equal(0, r.Code);
+            Assert.StartsWith("RBA START STATUS:", r.Out);
             Assert.Contains("SUCCESS\n\nRBA END STATUS:", r.Out);
             Assert.Contains("SUCCESS HKLM\\Software\\Rackspace\\ICE\\ICEdate was set to ", r.Out);
             Assert.Contains("name=\"ICEdate\"", b.ReadReg("software/rackspace/ice"));
@@ -23,6 +24,7 @@ namespace Tests
             r = b.Run("RegReadWriteICEstart.exe");
             Assert.Equal(0, r.Code);
             Assert.Contains("Program started in read mode.\nSUCCESS HKLM\\SOFTWARE\\Rackspace\\ICE found", r.Out);
+            Assert.Equal(r.Out.IndexOf("RBA END DATA:"), r.Out.LastIndexOf("RBA END DATA:"));
 
             r = b.Run("RegReadWriteICEstart.exe", "readwrite");
             Assert.Equal(99, r.Code);
@@ -35,6 +37,7 @@ namespace Tests
             using var b = new Box();
             var r = b.Run("RegReadWriteICEstart.exe", "readwrite");
             Assert.Equal(0, r.Code);
+            Assert.StartsWith("RBA START STATUS:", r.Out);
             Assert.Contains("Continuing Process since HKLM\\SOFTWARE\\Rackspace\\ICE NOT found", r.Out);
             Assert.Contains("SUCCESS HKEY_LOCAL_MACHINE\\software\\rackspace\\ice was created", r.Out);
             Assert.Contains("ICEdate", b.ReadReg("software/rackspace/ice"));

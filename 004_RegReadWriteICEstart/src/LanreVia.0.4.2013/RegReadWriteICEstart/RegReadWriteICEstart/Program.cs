@@ -66,9 +66,12 @@ namespace RegReadWriteICEstart
                 }
             }
             //Print Console results then end or continue:
-            Console.WriteLine(theOutput);
-            Console.WriteLine();
-            Console.WriteLine(endDataCommand);
+            if (detectOperation.ToUpper().Contains("READ"))
+            {
+                Console.WriteLine(theOutput);
+                Console.WriteLine();
+                Console.WriteLine(endDataCommand);
+            }
             if (detectOperation.ToUpper().Contains("BOTH"))
             {
                 try
@@ -98,10 +101,6 @@ namespace RegReadWriteICEstart
                     theOutput = "Continuing Process since HKLM\\SOFTWARE\\Rackspace\\ICE NOT found" + Environment.NewLine;
                 }
             }
-            //Print Console results then end or continue:
-            Console.WriteLine(theOutput);
-            Console.WriteLine();
-            Console.WriteLine(endDataCommand);
 
             //If in Write or Both mode:
             if (detectOperation.ToUpper().Contains("WRITE") || detectOperation.ToUpper().Contains("BOTH"))
